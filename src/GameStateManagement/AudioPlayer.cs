@@ -23,11 +23,10 @@ namespace GameStateManagement
         {
             set
             {
-                // Turning sound off stops music first check: StopMusic returns early because
-                // soundOn is already false, so music keeps playing.
-                soundOn = value;
+                // Turning sound off stops the music before sound is marked off.
                 if (!value)
                     StopMusic();
+                soundOn = value;
             }
             get { return soundOn; }
         }
