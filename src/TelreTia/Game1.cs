@@ -59,6 +59,7 @@ namespace TelreTia
             // Create a new SpriteBatch, which can be used to draw textures.
             spriteBatch = new SpriteBatch(GraphicsDevice);
             screens = new ScreenManager(Content, GraphicsDevice);
+            AudioPlayer.LoadStuff(Content, true);
         }
 
         /// <summary>

@@ -114,7 +114,7 @@ namespace TelreTia
                                     winner = 0;
                                 else if (timer0 == timer1)
                                     winner = 2;
-                                else if (timer1 < timer0)
+                                else if (timer1 > timer0)
                                     winner = 1;
                                 else
                                     winner = 0;
@@ -127,7 +127,7 @@ namespace TelreTia
                                     winner = 1;
                                 else if (timer0 == timer1)
                                     winner = 2;
-                                else if (timer0 < timer1)
+                                else if (timer0 > timer1)
                                     winner = 0;
                                 else
                                     winner = 1;
@@ -140,6 +140,9 @@ namespace TelreTia
                                 // The flash makes the next Draw show one white frame instead of
                                 // the scene.
                                 flash = true;
+                                AudioPlayer.PlaySound("sword");
+                                if (winner != 2)
+                                    AudioPlayer.PlaySound("urgh");
                                 Debug.WriteLine("Winner is: " + winner);
                                 if (winner == 0)
                                 {
@@ -171,6 +174,14 @@ namespace TelreTia
                             {
                                 state = 3;
                                 animTimer = 2f;
+                                if (winner != 2)
+                                    AudioPlayer.PlaySound("fall");
+                                if (winner == 0)
+                                    AudioPlayer.PlaySound("player1Win");
+                                else if (winner == 1)
+                                    AudioPlayer.PlaySound("player2Win");
+                                else
+                                    AudioPlayer.PlaySound("draw");
                             }
                             break;
                         }

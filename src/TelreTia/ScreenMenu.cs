@@ -71,7 +71,7 @@ namespace TelreTia
                             // A transition takes just over transitionTime, here 0.25 seconds.
                             if (transitionTimer > transitionTime)
                             {
-                                transitionTimer = 0f;
+                                transitionTimer = transitionTime;
                                 state = 2;
                                 // Pops this menu off the stack; the game becomes the top screen
                                 // from the next frame.
@@ -79,6 +79,7 @@ namespace TelreTia
                                 but0 = false;
                                 but1 = false;
                                 Debug.WriteLine("StartGame");
+                                AudioPlayer.PlaySound("intro");
                             }
                             break;
                         }
@@ -86,8 +87,8 @@ namespace TelreTia
                     // menu returns.
                     case 2://Reverse transition
                         {
-                            transitionTimer += dt;
-                            if (transitionTimer > transitionTime)
+                            transitionTimer -= dt;
+                            if (transitionTimer <= 0f)
                             {
                                 transitionTimer = 0f;
                                 state = 0;

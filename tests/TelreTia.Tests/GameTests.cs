@@ -113,9 +113,11 @@ namespace TelreTia.Tests
                     keys.Add(Keys.K);
                 int seen = lines.All.Count;
                 Step(keys.ToArray());
-                string winner = lines.All.Find(l => l.StartsWith("Winner is: ") && lines.All.IndexOf(l, seen) >= 0);
-                if (winner != null)
-                    return int.Parse(winner.Substring("Winner is: ".Length));
+                for (int i = seen; i < lines.All.Count; i++)
+                {
+                    if (lines.All[i].StartsWith("Winner is: "))
+                        return int.Parse(lines.All[i].Substring("Winner is: ".Length));
+                }
             }
             throw new Exception("no winner");
         }
@@ -163,6 +165,70 @@ namespace TelreTia.Tests
             // The menu slides out over a quarter second, then the duel's one-second intro runs.
             Assert.InRange(StepUntil("StartGame"), 8, 9);
             Assert.InRange(StepUntil("Changed state to 1"), 30, 31);
+        }
+        [Theory]
+        [InlineData(0, 11, 0)]
+        [InlineData(11, 0, 1)]
+        [InlineData(5, 5, 2)]
+        [InlineData(-1, 3, 1)]
+        public void EarlierStrikeWinsTheRound(int sFrame, int kFrame, int winner)
+        {
+            StartDuel();
+            Assert.Equal(winner, Round(sFrame, kFrame));
+        }
+
+        [Fact]
+        public void ResultEndsAfterThreeSecondsOrOnAPressThenTheMenuReturns()
+        {
+            StartDuel();
+            Round(0, 11);
+            StepUntil("Changed state to 3");
+            Assert.InRange(StepUntil("Changed state to 0"), 89, 91);
+            // The menu is on top again: the next duel waits for both players, then starts at its intro.
+            for (int i = 0; i < 10; i++)
+                Step();
+            StartDuel();
+            Round(11, 0);
+            StepUntil("Changed state to 3");
+            Step(Keys.K);
+            Assert.Equal("Changed state to 0", lines.All[lines.All.Count - 1]);
+        }
+
+        [Fact]
+        public void ReturningMenuSlidesBackIn()
+        {
+            StartDuel();
+            Round(0, 11);
+            StepUntil("Changed state to 3");
+            Step(Keys.S);
+            List<int> bottoms = new List<int>();
+            for (int i = 0; i < 10; i++)
+            {
+                Step();
+                bottoms.Add(GreenBarBottom());
+            }
+            for (int i = 1; i < bottoms.Count; i++)
+                Assert.True(bottoms[i] >= bottoms[i - 1], "bar moved away: " + string.Join(", ", bottoms));
+            Assert.True(bottoms[0] < 93, "bar started in place: " + string.Join(", ", bottoms));
+            Assert.Equal(93, bottoms[bottoms.Count - 1]);
+        }
+
+        [Fact]
+        public void SoundPlaysLoadedNamesOnlyAndNothingWhenOff()
+        {
+            // Game1.LoadContent loaded the sounds with sound on when the game started.
+            foreach (string name in new[] { "intro", "fall", "urgh", "sword", "player1Win", "player2Win", "draw" })
+                AudioPlayer.PlaySound(name);
+            Assert.Throws<KeyNotFoundException>(() => AudioPlayer.PlaySound("music"));
+            AudioPlayer.SoundOn = false;
+            try
+            {
+                AudioPlayer.PlaySound("music");
+            }
+            finally
+            {
+                AudioPlayer.SoundOn = true;
+            }
         }
     }
 }
