@@ -166,6 +166,7 @@ namespace TelreTia.Tests
             Assert.InRange(StepUntil("StartGame"), 8, 9);
             Assert.InRange(StepUntil("Changed state to 1"), 30, 31);
         }
+
         [Theory]
         [InlineData(0, 11, 0)]
         [InlineData(11, 0, 1)]
