@@ -34,10 +34,9 @@ namespace GameStateManagement
         public static void LoadStuff(ContentManager content, bool _soundOn)
         {
             soundOn = _soundOn;
-            // With sound off the music volume is still set to the normal level, so switching it on
-            // later starts at 0.02.
-            if (!soundOn)
-                MediaPlayer.Volume = 0.02f;
+            // The music volume is set to the normal level whether sound is on or off, so music
+            // starts at 0.02 now or when sound is switched on later.
+            MediaPlayer.Volume = 0.02f;
             sounds = new Dictionary<string, SoundEffect>();
             // LoadSound throws if the same name is loaded twice, since Dictionary.Add rejects
             // duplicates.

@@ -34,7 +34,7 @@ namespace TelreTia
     {
       soundOn = _soundOn;
       
-      if (!soundOn) MediaPlayer.Volume = 0.02f;
+      MediaPlayer.Volume = 0.02f;
 
       sounds = new Dictionary<string, SoundEffect>();
       LoadSound("intro", content);
