@@ -192,11 +192,9 @@ namespace TelreTia
                             // press.
                             if (waitTimer <= 0f || (newKeys.IsKeyDown(Keys.S) && !oldKeys.IsKeyDown(Keys.S) || newKeys.IsKeyDown(Keys.K) && !oldKeys.IsKeyDown(Keys.K)))
                             {
-                                List<int> i = new List<int>();
-                                i.Add(1);
                                 // Pushes the menu back on top; the game is reset so the next round
                                 // starts at the intro.
-                                manager.AddScreens(0, i);
+                                manager.AddScreens(0, new List<int> { 1 });
                                 Reset();
                             }
                             break;
