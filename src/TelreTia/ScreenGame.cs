@@ -241,7 +241,7 @@ namespace TelreTia
                         Debug.WriteLine(animTimer + " " + j);
                         // Non-winners step through sheet frames 0, 1, 2 as whole seconds of
                         // animTimer pass; winners keep frame 0.
-                        sb.Draw(samurai, new Vector2((fate0 > 0 ? (224f) - j * 32 : 96f), 224f), new Rectangle((fate0 < 2 ? 64 * (int)animTimer : 0), 0, 64, 64), Color.Red, 0f, new Vector2(samurai.Width / 6f, samurai.Height), 1f, SpriteEffects.None, 0f);
+                        sb.Draw(samurai, new Vector2((fate0 > 0 ? 224f - j * 32 : 96f), 224f), new Rectangle((fate0 < 2 ? 64 * (int)animTimer : 0), 0, 64, 64), Color.Red, 0f, new Vector2(samurai.Width / 6f, samurai.Height), 1f, SpriteEffects.None, 0f);
                         sb.Draw(samurai, new Vector2((fate1 > 0 ? 32 + j * 32 : 160f), 224f), new Rectangle((fate1 < 2 ? 64 * (int)animTimer : 0), 0, 64, 64), Color.Blue, 0f, new Vector2(samurai.Width / 6f, samurai.Height), 1f, SpriteEffects.FlipHorizontally, 0f);
                         break;
                     }
