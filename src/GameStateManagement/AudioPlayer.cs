@@ -80,7 +80,7 @@ namespace GameStateManagement
             MediaPlayer.Play(song);
         }
 
-        public static void LandPlayMusic(string name, bool loop, ContentManager content)
+        public static void LoadAndPlayMusic(string name, bool loop, ContentManager content)
         {
             // The song is loaded even when sound is off, so it is ready if sound is turned on.
             LoadMusic(name, content);

@@ -86,7 +86,7 @@ namespace TelreTia
       MediaPlayer.Play(song);
     }
 
-    public static void LandPlayMusic(string name, bool loop, ContentManager content)
+    public static void LoadAndPlayMusic(string name, bool loop, ContentManager content)
     {
       // The song is loaded even when sound is off, so a later PlayMusic has it ready.
       LoadMusic(name, content);
